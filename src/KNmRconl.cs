@@ -9,7 +9,7 @@ namespace KNmRconlBD
     [Guid("025F820D-FA7C-4D94-9223-BAEBED8467BE")]
     public interface IKNmRconl
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string servidor, string servicio);
         int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError);
         int Generic(Object pDataIN, out Object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -28,8 +28,8 @@ namespace KNmRconlBD
             private Object g_data_in;
             private Object g_data_out;
             private string g_Txterror;
-            private string g_valueA;
-            private string g_valueB;
+            private string g_servidor;
+            private string g_servicio;
             private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
             public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref  object OwnerData)
@@ -554,7 +554,7 @@ namespace KNmRconlBD
             //Metodo para inicializar Appserver
             private void InicializaServer()
             {
-                Set_Appserver(g_valueA, g_valueB); 
+                Set_Appserver(g_servidor, g_servicio); 
                 if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 {
                     throw new COMException(g_Txterror);
@@ -562,11 +562,11 @@ namespace KNmRconlBD
             }
 
             //Metodo para asignar Appserver
-            public void Set_Appserver(string valueA, string valueB)
+            public void Set_Appserver(string servidor, string servicio)
             {
-                g_valueA = valueA;
-                g_valueB = valueB;                
-                com = new KactusDiscovery.ServiceWrapper<KNmRconlBD.ServiceReference.IAppServerService>(valueA, valueB).Channel;
+                g_servidor = servidor;
+                g_servicio = servicio;                
+                com = new KactusDiscovery.ServiceWrapper<KNmRconlBD.ServiceReference.IAppServerService>(servidor, servicio).Channel;
             }
 
       

@@ -2,14 +2,14 @@ using System.ServiceModel;
 
 namespace KactusDiscovery
 {
-    //Canal WCF hacia el servicio valueB del servidor valueA (host:puerto), cifrado y autenticado con las credenciales de Windows
+    //Canal WCF hacia el servicio del servidor (host:puerto), cifrado y autenticado con las credenciales de Windows
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string servicio)
         {
-            Channel = new ChannelFactory<T>(new NetTcpBinding(), new EndpointAddress("net.tcp://" + valueA + "/" + valueB)).CreateChannel();
+            Channel = new ChannelFactory<T>(new NetTcpBinding(), new EndpointAddress("net.tcp://" + servidor + "/" + servicio)).CreateChannel();
         }
     }
 }
