@@ -97,7 +97,7 @@ namespace KNmRconlBD
                     Params = "";
                 }
                 object[] A;
-                if (Params is object[] && Params != null)
+                if (Params is object[])
                 {
                     A = (object[])Params;
                 }
@@ -154,8 +154,7 @@ namespace KNmRconlBD
                 }
                 try
                 {
-                    Object j = com.AS_DataRequest(ProviderName, A);
-                    return j;
+                    return com.AS_DataRequest(ProviderName, A);
                 }
                 catch (FaultException ex)
                 {
@@ -165,8 +164,7 @@ namespace KNmRconlBD
                 catch (CommunicationException ex)
                 {
                     InicializaServer();
-                    Object j = com.AS_DataRequest(ProviderName, A);
-                    return j;
+                    return com.AS_DataRequest(ProviderName, A);
                 }
                 catch (TimeoutException ex)
                 {
@@ -183,8 +181,7 @@ namespace KNmRconlBD
             {
                 try
                 {
-                    Object j = com.AS_GetProviderNames();
-                    return j;
+                    return com.AS_GetProviderNames();
                 }
                 catch (FaultException ex)
                 {
@@ -196,8 +193,7 @@ namespace KNmRconlBD
                 {
 
                     InicializaServer();
-                    Object j = com.AS_GetProviderNames();
-                    return j;
+                    return com.AS_GetProviderNames();
                 }
 
                 catch (TimeoutException ex)
@@ -215,8 +211,7 @@ namespace KNmRconlBD
             {
                 try
                 {
-                    Object j = com.AS_GetParams(ProviderName, ref OwnerData);
-                    return j;
+                    return com.AS_GetParams(ProviderName, ref OwnerData);
                 }
                 catch (FaultException ex)
                 {
@@ -226,8 +221,7 @@ namespace KNmRconlBD
                 catch (CommunicationException ex)
                 {
                     InicializaServer();
-                    Object j = com.AS_GetParams(ProviderName, ref OwnerData);
-                    return j;
+                    return com.AS_GetParams(ProviderName, ref OwnerData);
                 }
 
                 catch (TimeoutException ex)
@@ -244,8 +238,7 @@ namespace KNmRconlBD
             {
                 try
                 {
-                    Object j = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                    return j;
+                    return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
                 }
                 catch (FaultException ex)
                 {
@@ -255,8 +248,7 @@ namespace KNmRconlBD
                 catch (CommunicationException ex)
                 {
                     InicializaServer();
-                    Object j = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                    return j;
+                    return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
                 }
 
                 catch (TimeoutException ex)
@@ -376,8 +368,7 @@ namespace KNmRconlBD
             {
                 try
                 {
-                    DateTime j = com.BuscarFechaServidor();
-                    return j;
+                    return com.BuscarFechaServidor();
                 }
                 catch (FaultException ex)
                 {
@@ -457,8 +448,7 @@ namespace KNmRconlBD
                 try
                 {
                     Object[] A = (object[])pDataIN;
-                    int j = com.GenerarRMT(A);
-                    return j;
+                    return com.GenerarRMT(A);
                 }
                 catch (FaultException ex)
                 {
